@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Activators
+{
+	/// <summary>
+	/// Called with the Activator that finished.
+	/// </summary>
+	public delegate void ActivationCompleted (Activator activator);
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using Buttons2D;
+
+public class AutoFillButton : Button2DResponse
+{
+	public override void OnLeftClickUp ()
+	{
+		// Runs as a coroutine because the foundation check waits between moves.
+		StartCoroutine(PatienceBehaviour.Instance.CheckForFoundationMoves());
+	}
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+
+namespace Buttons2D{
+	/// <summary>
+	/// Plays the configured sound for each event; any sound left unset is skipped.
+	/// </summary>
+	public class Button2DR_Sound : Button2DResponse {
+		public GameSounds.GameSound onHoverOverSound;
+		public GameSounds.GameSound onHoverOffSound;
+		public GameSounds.GameSound onClickDownSound;
+		public GameSounds.GameSound onClickUpSound;
+		
+		/// <summary>
+		/// Right clicks reuse the left-click sounds only when this flag is set.
+		/// </summary>
+		public bool soundRightClick = false;
+		
+		public override void OnHover ()
+		{
+			if(onHoverOverSound != null)
+			{
+				onHoverOverSound.Play();
+			}
+		}
+		public override void OnHoverOff ()
+		{
+			if(onHoverOffSound != null)
+			{
+				onHoverOffSound.Play();
+			}
+		}
+		public override void OnLeftClick ()
+		{
+			if(onClickDownSound != null)
+			{
+				onClickDownSound.Play();
+			}
+		}
+		public override void OnLeftClickUp ()
+		{
+			if(onClickUpSound != null)
+			{
+				onClickUpSound.Play();
+			}
+		}
+		
+		public override void OnRightClick ()
+		{
+			if(soundRightClick && onClickDownSound != null)
+			{
+				onClickDownSound.Play();
+			}
+		}
+		
+		public override void OnRightClickUp ()
+		{
+			if(soundRightClick && onClickUpSound != null)
+			{
+				onClickUpSound.Play();
+			}
+		}
+	}
+}

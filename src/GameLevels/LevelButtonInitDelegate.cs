@@ -1,0 +1,7 @@
+namespace GameLevels
+{
+	/// <summary>
+	/// Called with an index and the LevelButton it applies to.
+	/// </summary>
+	public delegate void LevelButtonInitDelegate (int i, LevelButton button);
+}
