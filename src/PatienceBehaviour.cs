@@ -415,6 +415,9 @@ public class PatienceBehaviour : MonoBehaviour
 	
 	public void OnDoubleClick(Card card)
 	{
+		// A double click sends a pile's top card home when it fits.
+		if (card.Deck.TopCard == card)
+			CheckDeck(card.Deck);
 	}
 #endregion
 	

@@ -58,6 +58,8 @@ public class SyncSolitaireScores : Button2DResponse
 			button.locked = true;
 			submitted = true;
 		}
+
+		OnSubmit ();
 	}
 
 	protected void OnSubmit ()

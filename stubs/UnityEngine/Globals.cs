@@ -1,0 +1,250 @@
+// Stand-in for the Unity engine: Time, Input, Screen, Application, PlayerPrefs, Debug and their enums.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		internal static double now;
+		internal static float delta;
+		internal static bool inFixed;
+
+		/// <summary>Seconds since the last frame (the fixed step inside FixedUpdate).</summary>
+		public static float deltaTime { get { return inFixed ? fixedDeltaTime : delta; } }
+		public static float fixedDeltaTime { get { return 0.02f; } }
+
+		/// <summary>Game time in seconds at the start of this frame.</summary>
+		public static float time { get { return (float)now; } }
+	}
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	/// <summary>One finger on the screen, as the host feeds it.</summary>
+	public struct Touch
+	{
+		public Touch(int fingerId, Vector2 position, Vector2 deltaPosition, TouchPhase phase)
+		{
+			this.fingerId = fingerId;
+			this.position = position;
+			this.deltaPosition = deltaPosition;
+			this.phase = phase;
+		}
+
+		public int fingerId { get; }
+		public Vector2 position { get; }
+		public Vector2 deltaPosition { get; }
+		public TouchPhase phase { get; }
+	}
+
+	public enum KeyCode
+	{
+		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Delete = 127,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+	}
+
+	/// <summary>What the host fed for the current frame; Down/Up and keys last one frame.</summary>
+	public static class Input
+	{
+		internal static Vector3 mouse;
+		internal static readonly bool[] held = new bool[3];
+		internal static readonly bool[] down = new bool[3];
+		internal static readonly bool[] up = new bool[3];
+		internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+		internal static Touch[] touchList = new Touch[0];
+		internal static float scroll;
+
+		public static Vector3 mousePosition { get { return mouse; } }
+
+		public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && held[button]; }
+		public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && down[button]; }
+		public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 3 && up[button]; }
+
+		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
+
+		/// <summary>Keys are pressed for one frame only, so this is GetKeyDown.</summary>
+		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+
+		/// <summary>Only "Mouse ScrollWheel" has a value; other axes are 0.</summary>
+		public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? scroll : 0; }
+
+		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
+		public static int touchCount { get { return touchList.Length; } }
+		public static Touch GetTouch(int index) { return touchList[index]; }
+	}
+
+	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+
+	public static class Screen
+	{
+		public static int width { get; internal set; } = 1280;
+		public static int height { get; internal set; } = 720;
+		public static float dpi { get; internal set; } = 96;
+
+		public static ScreenOrientation orientation { get; set; }
+		public static bool autorotateToLandscapeLeft { get; set; }
+		public static bool autorotateToLandscapeRight { get; set; }
+		public static bool autorotateToPortrait { get; set; }
+		public static bool autorotateToPortraitUpsideDown { get; set; }
+	}
+
+	public enum RuntimePlatform
+	{
+		OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, WindowsWebPlayer, WindowsEditor, LinuxPlayer, LinuxEditor,
+		WebGLPlayer, IPhonePlayer, Android, WP8Player,
+	}
+
+	public static class Application
+	{
+		internal static bool quit;
+
+		public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.WindowsPlayer;
+		public static int loadedLevel { get; internal set; }
+		public static string loadedLevelName { get; internal set; } = "";
+
+		/// <summary>Loads the scene at the end of the frame.</summary>
+		public static void LoadLevel(int index) { Engine.RequestLoad(index); }
+
+		public static void LoadLevel(string name) { Engine.RequestLoad(Engine.SceneIndex(name)); }
+
+		/// <summary>Ends the host's run (sets Host.QuitRequested).</summary>
+		public static void Quit() { quit = true; }
+
+		/// <summary>Writes the address to the host's output.</summary>
+		public static void OpenURL(string url) { Host.Out.WriteLine("OpenURL: " + url); }
+	}
+
+	public static class Debug
+	{
+		public static void Log(object message) { Host.Out.WriteLine(message); }
+	}
+
+	/// <summary>
+	/// Saved settings: ints, floats and strings, written through to the file the host names
+	/// (one "type TAB key TAB value" line per entry, tab/newline/backslash escaped); memory only without a file.
+	/// </summary>
+	public static class PlayerPrefs
+	{
+		static readonly Dictionary<string, object> entries = new Dictionary<string, object>();
+		internal static string path;
+
+		public static bool HasKey(string key) { return entries.ContainsKey(key); }
+
+		public static int GetInt(string key, int defaultValue)
+		{
+			object v;
+			return entries.TryGetValue(key, out v) && v is int i ? i : defaultValue;
+		}
+
+		public static float GetFloat(string key, float defaultValue)
+		{
+			object v;
+			return entries.TryGetValue(key, out v) && v is float f ? f : defaultValue;
+		}
+
+		public static string GetString(string key, string defaultValue)
+		{
+			object v;
+			return entries.TryGetValue(key, out v) && v is string s ? s : defaultValue;
+		}
+
+		public static void SetInt(string key, int value) { Set(key, value); }
+		public static void SetFloat(string key, float value) { Set(key, value); }
+		public static void SetString(string key, string value) { Set(key, value ?? ""); }
+
+		public static void DeleteKey(string key)
+		{
+			entries.Remove(key);
+			Save();
+		}
+
+		public static void DeleteAll()
+		{
+			entries.Clear();
+			Save();
+		}
+
+		/// <summary>Writes every entry to the host's file (changes are written at once anyway).</summary>
+		public static void Save()
+		{
+			if (string.IsNullOrEmpty(path))
+			{
+				return;
+			}
+			StringBuilder sb = new StringBuilder();
+			foreach (KeyValuePair<string, object> e in entries)
+			{
+				string type = e.Value is int ? "int" : e.Value is float ? "float" : "string";
+				string text = e.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(e.Value, CultureInfo.InvariantCulture);
+				sb.Append(type).Append('\t').Append(Escape(e.Key)).Append('\t').Append(Escape(text)).Append('\n');
+			}
+			string dir = Path.GetDirectoryName(Path.GetFullPath(path));
+			Directory.CreateDirectory(dir);
+			string temp = path + ".tmp";
+			File.WriteAllText(temp, sb.ToString());
+			File.Move(temp, path, true);
+		}
+
+		/// <summary>Replaces the entries with the file's (none when the file is missing or no path is set).</summary>
+		internal static void Load()
+		{
+			entries.Clear();
+			if (string.IsNullOrEmpty(path) || !File.Exists(path))
+			{
+				return;
+			}
+			foreach (string line in File.ReadAllLines(path))
+			{
+				string[] parts = line.Split('\t');
+				if (parts.Length != 3)
+				{
+					continue;
+				}
+				string key = Unescape(parts[1]), text = Unescape(parts[2]);
+				if (parts[0] == "int")
+				{
+					entries[key] = int.Parse(text, CultureInfo.InvariantCulture);
+				}
+				else if (parts[0] == "float")
+				{
+					entries[key] = float.Parse(text, CultureInfo.InvariantCulture);
+				}
+				else
+				{
+					entries[key] = text;
+				}
+			}
+		}
+
+		static void Set(string key, object value)
+		{
+			entries[key] = value;
+			Save();
+		}
+
+		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
+
+		static string Unescape(string s)
+		{
+			StringBuilder sb = new StringBuilder();
+			for (int i = 0; i < s.Length; i++)
+			{
+				if (s[i] == '\\' && i + 1 < s.Length)
+				{
+					char c = s[++i];
+					sb.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
+				}
+				else
+				{
+					sb.Append(s[i]);
+				}
+			}
+			return sb.ToString();
+		}
+	}
+}
