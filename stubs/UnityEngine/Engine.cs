@@ -709,6 +709,8 @@ namespace UnityEngine
 					Wake(go);
 				}
 			}
+			// Copies that destroyed themselves in Awake (a kept singleton's later copy) go before any Start, as in Unity.
+			ProcessDestroys();
 			foreach (MonoBehaviour mb in Behaviours())
 			{
 				if (mb.awoken && !mb.destroyed)
