@@ -10,8 +10,8 @@ public class ExampleGameMode : GameStuff.BaseMetaGameMode {
 	
 	//how deep into the mode are we, what index?
 	public override int GetMetaProgressIndex() {
-		// Progress is reported one-based, so the first level reads as 1.
-		return levelIndex + 1;
+		// Zero-based like every mode's progress; the HUD adds one, so the first level reads as 1.
+		return levelIndex;
 	}
 	
 	//what's the high score?

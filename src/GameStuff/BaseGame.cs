@@ -159,12 +159,13 @@ namespace GameStuff
 
 			_status = GameStatus.victory;
 
-			BaseMetaGame.VictoryGameplay();
-
+			// The end popup reads the mode's totals and high score before the mode adds this round.
 			if(onVictoryDelegate != null)
 			{
 				onVictoryDelegate();
 			}
+
+			BaseMetaGame.VictoryGameplay();
 		}
 
 		/// <summary>
@@ -184,12 +185,12 @@ namespace GameStuff
 		{
 			_status = GameStatus.defeated;
 
-			BaseMetaGame.DefeatedGameplay();
-
 			if(onDefeatDelegate != null)
 			{
 				onDefeatDelegate();
 			}
+
+			BaseMetaGame.DefeatedGameplay();
 		}
 
 		/// <summary>
