@@ -39,21 +39,23 @@ namespace Activators {
 				
 				if(activationIndex >= -1 && activationIndex < toggleIndexes.Count){
 					
-					toggleCount = 0;
+					// Counted before each starts, as either may complete at once; the extra count is
+					// released once both have started.
+					toggleCount = 1;
+					toggling = true;
 					
 					if(activeIndex >= 0 && activeIndex < toggleIndexes.Count){
-						toggleIndexes[activeIndex].onExitIndex.Activate (OnDoneToggling);
 						toggleCount++;
+						toggleIndexes[activeIndex].onExitIndex.Activate (OnDoneToggling);
 					}
 					
 					if(activationIndex >= 0){
-						toggleIndexes[activationIndex].onEnterIndex.Activate (OnDoneToggling);
 						toggleCount++;
+						toggleIndexes[activationIndex].onEnterIndex.Activate (OnDoneToggling);
 					}
 					
-					// If neither activation ran, toggleCount stays 0 and this never completes.
 					activeIndex = activationIndex;
-					toggling = true;
+					OnDoneToggling (this);
 					
 				}
 				

@@ -317,7 +317,8 @@ namespace CardGame
 
         public virtual bool DropCardStack(List<CardInstance> instanceStack, bool sound)
         {
-            if (!AllowCardStackDrop(instanceStack))
+            // A stack dropped back on the spot it came from is not taken: MoveCardToSpot refuses it.
+            if (!AllowCardStackDrop(instanceStack) || instanceStack[0].currentSpot == this)
                 return false;
             for (int i = 0; i < instanceStack.Count; ++i)
             {

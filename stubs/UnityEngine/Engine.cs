@@ -361,6 +361,15 @@ namespace UnityEngine
 			Input.keys.UnionWith(pendingKeys);
 			pendingKeys.Clear();
 			Input.touchList = pendingTouches;
+			// Unity's Input.simulateMouseWithTouches (on by default): the first touch also drives the mouse and button 0.
+			if (pendingTouches.Length > 0)
+			{
+				Touch first = pendingTouches[0];
+				Input.mouse = first.position;
+				Input.down[0] = first.phase == TouchPhase.Began;
+				Input.up[0] = first.phase == TouchPhase.Ended || first.phase == TouchPhase.Canceled;
+				Input.held[0] = !Input.up[0];
+			}
 			Input.scroll = pendingScroll;
 			pendingScroll = 0;
 
