@@ -146,12 +146,6 @@ namespace UnityEngine
 
 		public void SetInteger(string name, int value) { integers[name] = value; }
 
-		public int GetInteger(string name)
-		{
-			int v;
-			return integers.TryGetValue(name, out v) ? v : 0;
-		}
-
 		public void StopPlayback() { playbackStopped = true; }
 	}
 

@@ -61,21 +61,15 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get { return mouse; } }
 
-		public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && held[button]; }
 		public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && down[button]; }
 		public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 3 && up[button]; }
 
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 
-		/// <summary>Keys are pressed for one frame only, so this is GetKeyDown.</summary>
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-
 		/// <summary>Only "Mouse ScrollWheel" has a value; other axes are 0.</summary>
 		public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? scroll : 0; }
 
 		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
-		public static int touchCount { get { return touchList.Length; } }
-		public static Touch GetTouch(int index) { return touchList[index]; }
 	}
 
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
@@ -156,12 +150,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
-
-		public static void DeleteKey(string key)
-		{
-			entries.Remove(key);
-			Save();
-		}
 
 		public static void DeleteAll()
 		{

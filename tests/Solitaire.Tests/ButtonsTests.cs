@@ -19,20 +19,6 @@ namespace Solitaire.Tests
 	{
 		static int scenesMade;
 
-		protected SceneTests()
-		{
-			ClearStatics();
-		}
-
-		/// <summary>A fresh world is a fresh program run, so the scripts' statics start empty too.</summary>
-		protected static void ClearStatics()
-		{
-			foreach (string list in new[] { "buttons", "addButtons", "removeButtons" })
-				typeof(Button2DManager).GetField(list, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, null);
-			DataLink.Reset();
-			DataLink.internetActive = true;
-		}
-
 		/// <summary>Loads the builder as a new scene: Awake waits until it returns.</summary>
 		protected static void Load(Action build)
 		{
@@ -313,8 +299,7 @@ namespace Solitaire.Tests
 			Host.Run(0.6f);
 			Assert.Equal((false, "next"), (Button2DManager.manager.lockInput, Application.loadedLevelName));
 			// The saved mute and volume come back after a restart.
-			Host.Reset();
-			ClearStatics();
+			Restart();
 			Settings();
 			clickSound.GetComponent<GameSound>().Play();
 			Assert.Equal(("off", "volume 0.5", 0), (mute.baseRenderer.sprite.name, volume.baseRenderer.sprite.name, clickSound.playCount));

@@ -59,9 +59,6 @@ namespace Solitaire.Tests
 		/// </summary>
 		static Rig Build(Action<Rig> dress, params string[] stacks)
 		{
-			// Statics of the first commit outlive Host.Reset, which destroys without OnDestroy.
-			CardSpot.spots = null;
-			Button2DManager.buttons = null;
 			log.Clear();
 			Rig rig = new Rig();
 			Host.RegisterScene("cards", () =>

@@ -17,15 +17,6 @@ namespace Solitaire.Tests
 	/// </summary>
 	public class GameFlowTests : HostFixture
 	{
-		/// <summary>
-		/// Host.Reset sends no OnDestroy, so spots of an earlier test's world stay in the static
-		/// list; a program starts without them.
-		/// </summary>
-		public GameFlowTests()
-		{
-			CardSpot.spots = null;
-		}
-
 		static CardBaseGame Round { get { return CardBaseGame.baseCardGame; } }
 		static BaseMetaGame Meta { get { return BaseMetaGame.metaGame; } }
 
@@ -227,7 +218,7 @@ namespace Solitaire.Tests
 			Host.Step();
 			Assert.Equal("menu", Application.loadedLevelName);
 
-			Host.Reset();
+			Restart();
 			Scenes(meta => ScoreRun<GameMode_ScoreRun>(meta));
 			Play();
 			Assert.Equal(new[] { "02", "100", "2" }, new[] { Shown("level"), Shown("score"), Shown("best level") });
@@ -501,7 +492,7 @@ namespace Solitaire.Tests
 			run.EndPlaythrough();
 			Assert.Equal(65, run.GetLastPlayScore());
 
-			Host.Reset();
+			Restart();
 			Scenes(meta => ScoreRun<GameMode_ScoreRun>(meta));
 			Play();
 			Assert.Equal(new[] { "01", "0", "2" }, new[] { Shown("level"), Shown("score"), Shown("best level") });

@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Reflection;
+using Buttons2D;
+using CardGame;
+using DataLinks;
 using UnityEngine;
 using Xunit;
 
@@ -20,7 +24,21 @@ namespace Solitaire.Tests
 		{
 			Host.Out = output;
 			Host.PrefsPath = prefsPath;
+			Restart();
+		}
+
+		/// <summary>
+		/// A fresh program run on the same PlayerPrefs file: a new world, and the scripts' statics and
+		/// the DataLinks stand-in start empty too.
+		/// </summary>
+		protected static void Restart()
+		{
 			Host.Reset();
+			CardSpot.spots = null;
+			foreach (string list in new[] { "buttons", "addButtons", "removeButtons" })
+				typeof(Button2DManager).GetField(list, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, null);
+			DataLink.Reset();
+			DataLink.internetActive = true;
 		}
 
 		public virtual void Dispose()

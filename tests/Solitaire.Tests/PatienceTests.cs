@@ -130,7 +130,7 @@ namespace Solitaire.Tests
 			Assert.Equal(other, Layout());
 			Assert.NotEqual(first, other);
 
-			Host.Reset();
+			Restart();
 			Begin();
 			Assert.Equal(first, Layout());
 		}

@@ -15,16 +15,7 @@ namespace Solitaire.Tests
 	{
 		public StatsTests()
 		{
-			DataLink.Reset();
-			DataLink.internetActive = true;
 			Patience.Scenes.Register();
-		}
-
-		public override void Dispose()
-		{
-			DataLink.Reset();
-			DataLink.internetActive = true;
-			base.Dispose();
 		}
 
 		static GameObject Find(string name)
@@ -140,7 +131,7 @@ namespace Solitaire.Tests
 				PlayerPrefs.Save();
 			}
 
-			Host.Reset();
+			Restart();
 			Patience.Scenes.Register();
 			Host.LoadScene("game");
 			Host.Step();
@@ -270,7 +261,7 @@ namespace Solitaire.Tests
 				Assert.Equal(new[] { 2, 3, 4, 5, 6 }, t.bestMoves);
 			}
 
-			Host.Reset();
+			Restart();
 			Patience.Scenes.Register();
 			Host.LoadScene("game");
 			Host.Step();
