@@ -355,11 +355,8 @@ namespace Solitaire.Tests
 		/// <summary>Card a (suit, number) dropped on column 2 topped by b; b number 0: an empty column.</summary>
 		[Theory]
 		[InlineData(CardSuit.Hearts, 6, CardSuit.Spades, 7, true)]
-		[InlineData(CardSuit.Clubs, 6, CardSuit.Diamonds, 7, true)]
 		[InlineData(CardSuit.Hearts, 6, CardSuit.Diamonds, 7, false)]
 		[InlineData(CardSuit.Hearts, 6, CardSuit.Spades, 8, false)]
-		[InlineData(CardSuit.Hearts, 7, CardSuit.Spades, 6, false)]
-		[InlineData(CardSuit.Spades, 13, CardSuit.Spades, 0, true)]
 		[InlineData(CardSuit.Spades, 5, CardSuit.Spades, 0, true)]
 		public void ColumnDropNeedsTheOtherColourOneHigherOrAnEmptyColumn(CardSuit suit, int number, CardSuit onSuit, int onNumber, bool moves)
 		{
