@@ -349,6 +349,10 @@ public class PatienceBehaviour : MonoBehaviour
 
 		// One entry per move, whatever its card count. The step display shows moves.Count.
 		moves.Push(move);
+
+		// The waste's new top card can be dragged, however the card above it left.
+		if (move.SourceDeck == freeCells[1].Deck && freeCells[1].Deck.HasCards)
+			freeCells[1].Deck.TopCard.IsDragable = true;
 		
 		// Check if game has been won
 		// Don't update dragables if won

@@ -228,6 +228,28 @@ namespace Solitaire.Tests
 			Assert.Same(game.goalCells[0].Deck, ace.Deck);
 		}
 
+		/// <summary>The waste card under an ace that a double click or the auto-fill sends home.</summary>
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void SendingTheWasteTopHomeLeavesTheNextWasteCardDraggable(bool autoFill)
+		{
+			Begin();
+			Card under = Find(CardSuit.Clubs, 9), ace = Find(CardSuit.Hearts, 1);
+			Place(under, game.freeCells[0]);
+			Click(At("draw pile"));
+			Place(ace, game.freeCells[0]);
+			Click(At("draw pile"));
+			Assert.False(under.IsDragable);
+			Vector2 p = autoFill ? At("auto fill button") : At(ace);
+			if (!autoFill)
+				Session.Click(p.x, p.y);
+			Click(p);
+			Assert.Same(game.goalCells[0].Deck, ace.Deck);
+			Assert.Same(under, Waste.TopCard);
+			Assert.True(under.IsDragable);
+		}
+
 		[Fact]
 		public void T7_AutoFillSendsOneCardPerPileEachPassAFifthOfASecondApart()
 		{
