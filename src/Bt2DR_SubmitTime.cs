@@ -33,8 +33,7 @@ public class Bt2DR_SubmitTime : Buttons2D.Button2DResponse {
 	}
 	
 	public override void OnLeftClickUp() {
-		// Input stays locked until OnSubmit runs; if SubmitScore returns false, no unlock happens
-		// here.
+		// Input stays locked until OnSubmit runs, or until a failed submit unlocks it.
 		Buttons2D.Button2DManager.LockInput();
 		DataLinks.DataLink.Initialize(OnAuthenticateReady);
 	}
@@ -48,6 +47,8 @@ public class Bt2DR_SubmitTime : Buttons2D.Button2DResponse {
 			button.locked = true;
 			submitted = true;
 		}
+		else
+			Buttons2D.Button2DManager.UnlockInput();
 	}
 	
 	protected void OnSubmit() {

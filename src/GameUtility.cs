@@ -22,6 +22,7 @@ public static class GameUtility
 		case RuntimePlatform.LinuxPlayer:
 		case RuntimePlatform.WindowsEditor:
 		case RuntimePlatform.OSXEditor:
+		case RuntimePlatform.LinuxEditor:
 		case RuntimePlatform.WindowsWebPlayer:
 		case RuntimePlatform.OSXWebPlayer:
 		case RuntimePlatform.WebGLPlayer:

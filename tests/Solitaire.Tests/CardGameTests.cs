@@ -467,6 +467,19 @@ namespace Solitaire.Tests
 			Assert.True(button.locked);
 		}
 
+		[Fact]
+		public void AFailedSubmitUnlocksInputAndKeepsTheButton()
+		{
+			DataLinks.DataLink.internetActive = false;
+			DataLinks.DataLinkLB board = new DataLinks.DataLinkLB { id = "time" };
+			Button2D button = null;
+			Build(r => button = Button<Bt2DR_SubmitTime>("submit", 3, b => b.leaderboard = board), "");
+			Click(button.transform.position);
+			Assert.Empty(board.submittedScores);
+			Assert.False(button.locked);
+			Assert.False(Button2DManager.manager.lockInput);
+		}
+
 		[Theory]
 		[InlineData("UUU", CardSpot.StackingType.topOnly, false, false, 2, 1)]
 		[InlineData("UUU", CardSpot.StackingType.topOnly, false, false, 1, 0)]
