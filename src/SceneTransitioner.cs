@@ -14,7 +14,6 @@ public class SceneTransitioner : MonoBehaviour
 	public Activators.Activation transitionActivation;
 
 	protected string targetScene;
-	protected bool transitioning;
 
 	void Awake()
 	{
@@ -22,17 +21,13 @@ public class SceneTransitioner : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Starts the transition to scene; a call while one is running is ignored.
+	/// Starts the transition to scene.
 	/// </summary>
 	public void StartTransition(string scene)
 	{
-		if (transitioning)
-			return;
-
 		targetScene = scene;
 		if (transitionActivation != null && transitionActivation.activator != null)
 		{
-			transitioning = true;
 			transitionActivation.Activate(OnTransitionDone);
 		}
 		else
@@ -43,7 +38,6 @@ public class SceneTransitioner : MonoBehaviour
 
 	protected void OnTransitionDone(Activators.Activator activator)
 	{
-		transitioning = false;
 		Application.LoadLevel(targetScene);
 	}
 }

@@ -171,7 +171,6 @@ namespace Patience
 		{
 			Camera camera = Obj("camera", 0, 0).AddComponent<Camera>();
 			camera.transform.position = new Vector3(0, 0, -100);
-			camera.orthographic = true;
 			camera.orthographicSize = 5;
 		}
 

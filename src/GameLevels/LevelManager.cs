@@ -125,10 +125,7 @@ namespace GameLevels
 		/// </summary>
 		public void InitLevel()
 		{
-			if(currentLevel != null)
-			{
-				currentLevel.played++;
-			}
+			currentLevel.played++;
 		}
 
 		/// <summary>
@@ -137,11 +134,6 @@ namespace GameLevels
 		/// </summary>
 		public void CompleteCurrentLevel()
 		{
-			if(currentLevel == null)
-			{
-				return;
-			}
-
 			RecordPlaythrough(true);
 
 			currentLevel.CompleteLevel();
@@ -159,11 +151,6 @@ namespace GameLevels
 		/// </summary>
 		public void FailCurrentLevel()
 		{
-			if(currentLevel == null)
-			{
-				return;
-			}
-
 			RecordPlaythrough(false);
 		}
 
@@ -173,11 +160,6 @@ namespace GameLevels
 		/// </summary>
 		public void CurrentLevelRestarted()
 		{
-			if(currentLevel == null)
-			{
-				return;
-			}
-
 			if(BaseGame.baseGame == null || !BaseGame.baseGame.internalRestart)
 			{
 				StartLevel(currentLevel);

@@ -10,11 +10,6 @@ using UnityEngine;
 /// </summary>
 public class iTween : MonoBehaviour
 {
-	/// <summary>
-	/// Seconds a move takes when the arguments give no "time".
-	/// </summary>
-	protected const float defaultTime = 1f;
-
 	protected Vector3 startPosition;
 	protected Vector3 endPosition;
 	protected bool isLocal;
@@ -26,9 +21,6 @@ public class iTween : MonoBehaviour
 	/// </summary>
 	public static Hashtable Hash(params object[] args)
 	{
-		if (args.Length % 2 != 0)
-			throw new ArgumentException("iTween.Hash needs an even number of arguments (key, value pairs).");
-
 		Hashtable table = new Hashtable();
 		for (int i = 0; i < args.Length; i += 2)
 		{
@@ -39,27 +31,20 @@ public class iTween : MonoBehaviour
 
 	/// <summary>
 	/// Moves target to args["position"] (local when args["islocal"] is true) over args["time"]
-	/// seconds. Without a position nothing happens.
+	/// seconds.
 	/// </summary>
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
-		if (target == null || args == null || !args.ContainsKey("position"))
-			return;
-
 		iTween tween = target.GetComponent<iTween>();
 		if (tween == null)
 			tween = target.AddComponent<iTween>();
 
 		tween.isLocal = args.ContainsKey("islocal") && Convert.ToBoolean(args["islocal"]);
-		tween.moveTime = args.ContainsKey("time") ? Convert.ToSingle(args["time"]) : defaultTime;
+		tween.moveTime = Convert.ToSingle(args["time"]);
 		tween.endPosition = (Vector3)args["position"];
 		tween.startPosition = tween.isLocal ? target.transform.localPosition : target.transform.position;
 		tween.elapsed = 0f;
 		tween.enabled = true;
-
-		// A move without duration lands at once.
-		if (tween.moveTime <= 0f)
-			tween.Finish();
 	}
 
 	void Update()

@@ -25,7 +25,7 @@ namespace UnityEngine
 		internal Sprite(string name, float width, float height)
 		{
 			this.name = name;
-			rect = new Rect(0, 0, width, height);
+			rect = new Rect(width, height);
 		}
 
 		public Rect rect { get; }
@@ -89,8 +89,6 @@ namespace UnityEngine
 	/// <summary>An orthographic camera looking down -z; its rotation is ignored.</summary>
 	public sealed class Camera : Behaviour
 	{
-		public bool orthographic { get; set; } = true;
-
 		/// <summary>Half the height of the view in world units.</summary>
 		public float orthographicSize { get; set; } = 5;
 
@@ -127,26 +125,22 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Records the state asked for; runs no clips.</summary>
+	/// <summary>Records the state Play asks for; runs no clips, so the other calls change nothing.</summary>
 	public sealed class Animator : Behaviour
 	{
-		readonly Dictionary<string, int> integers = new Dictionary<string, int>();
-
 		/// <summary>The last state passed to Play, or null.</summary>
 		public string playedState { get; private set; }
 		public int playCount { get; private set; }
-		public bool playbackStopped { get; private set; }
 
 		public void Play(string stateName)
 		{
 			playedState = stateName;
 			playCount++;
-			playbackStopped = false;
 		}
 
-		public void SetInteger(string name, int value) { integers[name] = value; }
+		public void SetInteger(string name, int value) { }
 
-		public void StopPlayback() { playbackStopped = true; }
+		public void StopPlayback() { }
 	}
 
 	/// <summary>Records plays; makes no sound.</summary>

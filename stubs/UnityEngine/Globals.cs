@@ -42,10 +42,8 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Delete = 127,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		None = 0, Escape = 27,
 		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
 	}
 
 	/// <summary>What the host fed for the current frame; Down/Up and keys last one frame.</summary>
@@ -119,8 +117,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Saved settings: ints, floats and strings, written through to the file the host names
-	/// (one "type TAB key TAB value" line per entry, tab/newline/backslash escaped); memory only without a file.
+	/// Saved settings, ints and floats, written through to the file the host names (one
+	/// "type TAB key TAB value" line per entry); memory only without a file.
 	/// </summary>
 	public static class PlayerPrefs
 	{
@@ -141,15 +139,8 @@ namespace UnityEngine
 			return entries.TryGetValue(key, out v) && v is float f ? f : defaultValue;
 		}
 
-		public static string GetString(string key, string defaultValue)
-		{
-			object v;
-			return entries.TryGetValue(key, out v) && v is string s ? s : defaultValue;
-		}
-
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
 		public static void DeleteAll()
 		{
@@ -167,15 +158,11 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> e in entries)
 			{
-				string type = e.Value is int ? "int" : e.Value is float ? "float" : "string";
-				string text = e.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(e.Value, CultureInfo.InvariantCulture);
-				sb.Append(type).Append('\t').Append(Escape(e.Key)).Append('\t').Append(Escape(text)).Append('\n');
+				string text = e.Value is float f ? "float\t" + e.Key + "\t" + f.ToString("R", CultureInfo.InvariantCulture) : "int\t" + e.Key + "\t" + e.Value;
+				sb.Append(text).Append('\n');
 			}
-			string dir = Path.GetDirectoryName(Path.GetFullPath(path));
-			Directory.CreateDirectory(dir);
-			string temp = path + ".tmp";
-			File.WriteAllText(temp, sb.ToString());
-			File.Move(temp, path, true);
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
+			File.WriteAllText(path, sb.ToString());
 		}
 
 		/// <summary>Replaces the entries with the file's (none when the file is missing or no path is set).</summary>
@@ -189,22 +176,13 @@ namespace UnityEngine
 			foreach (string line in File.ReadAllLines(path))
 			{
 				string[] parts = line.Split('\t');
-				if (parts.Length != 3)
-				{
-					continue;
-				}
-				string key = Unescape(parts[1]), text = Unescape(parts[2]);
 				if (parts[0] == "int")
 				{
-					entries[key] = int.Parse(text, CultureInfo.InvariantCulture);
-				}
-				else if (parts[0] == "float")
-				{
-					entries[key] = float.Parse(text, CultureInfo.InvariantCulture);
+					entries[parts[1]] = int.Parse(parts[2], CultureInfo.InvariantCulture);
 				}
 				else
 				{
-					entries[key] = text;
+					entries[parts[1]] = float.Parse(parts[2], CultureInfo.InvariantCulture);
 				}
 			}
 		}
@@ -213,26 +191,6 @@ namespace UnityEngine
 		{
 			entries[key] = value;
 			Save();
-		}
-
-		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
-
-		static string Unescape(string s)
-		{
-			StringBuilder sb = new StringBuilder();
-			for (int i = 0; i < s.Length; i++)
-			{
-				if (s[i] == '\\' && i + 1 < s.Length)
-				{
-					char c = s[++i];
-					sb.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
-				}
-				else
-				{
-					sb.Append(s[i]);
-				}
-			}
-			return sb.ToString();
 		}
 	}
 }

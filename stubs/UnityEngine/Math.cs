@@ -108,7 +108,7 @@ namespace UnityEngine
 		public float z;
 		public float w;
 
-		public Quaternion(float x, float y, float z, float w)
+		internal Quaternion(float x, float y, float z, float w)
 		{
 			this.x = x;
 			this.y = y;
@@ -245,16 +245,12 @@ namespace UnityEngine
 	/// <summary>A rectangle; only its size is read by the scripts.</summary>
 	public struct Rect
 	{
-		public Rect(float x, float y, float width, float height)
+		internal Rect(float width, float height)
 		{
-			this.x = x;
-			this.y = y;
 			this.width = width;
 			this.height = height;
 		}
 
-		public float x { get; set; }
-		public float y { get; set; }
 		public float width { get; set; }
 		public float height { get; set; }
 	}
@@ -290,7 +286,7 @@ namespace UnityEngine
 		internal static void Seed(int seed) { rng = new System.Random(seed); }
 
 		/// <summary>A float in [0, 1], both ends included.</summary>
-		public static float value { get { return rng.Next(0, (1 << 24) + 1) / (float)(1 << 24); } }
+		static float value { get { return rng.Next(0, (1 << 24) + 1) / (float)(1 << 24); } }
 
 		/// <summary>A float in [min, max], max included.</summary>
 		public static float Range(float min, float max) { return min + (max - min) * value; }

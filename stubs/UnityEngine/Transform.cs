@@ -12,7 +12,7 @@ namespace UnityEngine
 		internal Transform() { }
 
 		public Vector3 localPosition { get; set; }
-		public Quaternion localRotation { get; set; } = Quaternion.identity;
+		internal Quaternion localRotation { get; set; } = Quaternion.identity;
 		public Vector3 localScale { get; set; } = Vector3.one;
 
 		public Vector3 localEulerAngles
@@ -49,14 +49,14 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return parentField; }
-			set { SetParent(value, true); }
+			set { SetParent(value); }
 		}
 
 		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index) { return children[index]; }
 
-		public void SetParent(Transform newParent, bool worldPositionStays)
+		void SetParent(Transform newParent)
 		{
 			Vector3 pos = position;
 			Quaternion rot = rotation;
@@ -71,13 +71,10 @@ namespace UnityEngine
 			{
 				parentField.children.Add(this);
 			}
-			if (worldPositionStays)
-			{
-				position = pos;
-				rotation = rot;
-				Vector3 ps = parentField is null ? Vector3.one : parentField.lossyScale;
-				localScale = new Vector3(Div(scl.x, ps.x), Div(scl.y, ps.y), Div(scl.z, ps.z));
-			}
+			position = pos;
+			rotation = rot;
+			Vector3 ps = parentField is null ? Vector3.one : parentField.lossyScale;
+			localScale = new Vector3(Div(scl.x, ps.x), Div(scl.y, ps.y), Div(scl.z, ps.z));
 			if (!wasActive && owner.activeInHierarchy)
 			{
 				Engine.Wake(owner);
@@ -94,13 +91,13 @@ namespace UnityEngine
 			localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
 		}
 
-		public Vector3 TransformPoint(Vector3 p)
+		internal Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 q = localRotation * Vector3.Scale(localScale, p) + localPosition;
 			return parentField is null ? q : parentField.TransformPoint(q);
 		}
 
-		public Vector3 InverseTransformPoint(Vector3 p)
+		internal Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 q = parentField is null ? p : parentField.InverseTransformPoint(p);
 			q = Quaternion.Inverse(localRotation) * (q - localPosition);

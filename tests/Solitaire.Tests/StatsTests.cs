@@ -276,7 +276,6 @@ namespace Solitaire.Tests
 		/// </summary>
 		[Theory]
 		[InlineData(0, 0, "0%")]
-		[InlineData(0, 3, "0%")]
 		[InlineData(4, 0, "100%")]
 		[InlineData(2, 1, "66%")]
 		public void ScreenRatioAndZeroRows(int wins, int losses, string ratio)

@@ -49,8 +49,6 @@ namespace DataLinks
 
 		private static string Describe(DataLinkLB leaderboard)
 		{
-			if (leaderboard == null)
-				return "Leaderboard: none.";
 			if (leaderboard.submittedScores.Count == 0)
 				return "Leaderboard " + leaderboard.id + ": no scores.";
 			return "Leaderboard " + leaderboard.id + ": " + string.Join(", ", leaderboard.submittedScores);
