@@ -403,6 +403,9 @@ public class PatienceBehaviour : MonoBehaviour
 	
 	public void OnDeckClick(Deck deck)
 	{
+		if (gamePaused)
+			return;
+
 		// Reset of freecells
 		if (freeCells[0].Deck == deck)
 		{
@@ -419,6 +422,14 @@ public class PatienceBehaviour : MonoBehaviour
 	
 	public void OnDoubleClick(Card card)
 	{
+		if (gamePaused || hasWon)
+			return;
+
+		// A card already home stays: only the top card of a column or of the waste goes home.
+		foreach (DeckBehavior deck in goalCells)
+			if (deck.Deck == card.Deck)
+				return;
+
 		// A double click sends a pile's top card home when it fits.
 		if (card.Deck.TopCard == card)
 			CheckDeck(card.Deck);

@@ -47,6 +47,13 @@ namespace Solitaire.Tests
 			Session.Frames(Session.SettleFrames);
 		}
 
+		static void DoubleClick(Card card)
+		{
+			Vector2 p = At(card);
+			Session.Click(p.x, p.y);
+			Click(p);
+		}
+
 		static void Drag(Vector2 from, Vector2 to)
 		{
 			Session.Drag(from.x, from.y, to.x, to.y);
@@ -215,17 +222,15 @@ namespace Solitaire.Tests
 			Place(covered, game.playCells[6]);
 			Place(ace, game.playCells[6]);
 			Session.Frames(Session.SettleFrames);
-			Vector2 p = At(covered);
-			Session.Click(p.x, p.y);
-			Session.Click(p.x, p.y);
-			Session.Frames(Session.SettleFrames);
+			DoubleClick(covered);
 			Assert.Same(game.playCells[6].Deck, covered.Deck);
 
-			p = At(ace);
-			Session.Click(p.x, p.y);
-			Session.Click(p.x, p.y);
-			Session.Frames(Session.SettleFrames);
+			DoubleClick(ace);
 			Assert.Same(game.goalCells[0].Deck, ace.Deck);
+			// An ace already home stays on its foundation.
+			DoubleClick(ace);
+			Assert.Same(game.goalCells[0].Deck, ace.Deck);
+			Assert.Equal(1, Steps);
 		}
 
 		/// <summary>The waste card under an ace that a double click or the auto-fill sends home.</summary>
@@ -241,10 +246,10 @@ namespace Solitaire.Tests
 			Place(ace, game.freeCells[0]);
 			Click(At("draw pile"));
 			Assert.False(under.IsDragable);
-			Vector2 p = autoFill ? At("auto fill button") : At(ace);
-			if (!autoFill)
-				Session.Click(p.x, p.y);
-			Click(p);
+			if (autoFill)
+				Click(At("auto fill button"));
+			else
+				DoubleClick(ace);
 			Assert.Same(game.goalCells[0].Deck, ace.Deck);
 			Assert.Same(under, Waste.TopCard);
 			Assert.True(under.IsDragable);
@@ -286,18 +291,31 @@ namespace Solitaire.Tests
 		{
 			Begin();
 			CardBehavior card = GameBehavior.Instance.GetCardBehavior(game.playCells[0].Deck.TopCard);
+			Card ace = Find(CardSuit.Hearts, 1);
+			Place(ace, game.playCells[1]);
 			Click(At("pause button"));
 			Session.Frames(30);
 			Assert.Equal(Color.black, card.cardRenderer.color);
 			Click(At(Draw.TopCard));
 			Assert.False(Waste.HasCards);
+			// Neither a double click, the auto-fill nor a click on the empty draw pile acts.
+			DoubleClick(ace);
+			Assert.Same(game.playCells[1].Deck, ace.Deck);
+			Click(At("auto fill button"));
+			Assert.Same(game.playCells[1].Deck, ace.Deck);
+			Draw.Draw(Waste, Draw.Cards.Count);
+			Session.Frames(Session.SettleFrames);
+			Click(At("draw pile"));
+			Assert.False(Draw.HasCards);
 
 			Click(At("pause button"));
 			Session.Frames(30);
 			Assert.Equal(Color.white, card.cardRenderer.color);
 			Assert.False(game.gamePaused);
-			Click(At(Draw.TopCard));
-			Assert.True(Waste.HasCards);
+			Click(At("draw pile"));
+			Assert.True(Draw.HasCards);
+			DoubleClick(ace);
+			Assert.Same(game.goalCells[0].Deck, ace.Deck);
 		}
 
 		[Fact]
