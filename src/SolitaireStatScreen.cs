@@ -54,16 +54,15 @@ public class SolitaireStatScreen : MonoBehaviour {
 		
 		winsText.text = useTimeSpan.wins + "";
 		lossesText.text = useTimeSpan.losses + "";
-		float ratioFloat = 0f;
+		int ratioInt = 0;
 		// Win rate as a truncated percent, e.g. 2 wins 1 loss gives 66%; wins with no losses show
 		// 100%, no games 0%.
 		if(useTimeSpan.losses > 0) {
-			ratioFloat = (float)useTimeSpan.wins / (float)(useTimeSpan.losses + useTimeSpan.wins);
+			ratioInt = useTimeSpan.wins * 100 / (useTimeSpan.losses + useTimeSpan.wins);
 		}
 		else if(useTimeSpan.wins > 0) {
-			ratioFloat = 1f;
+			ratioInt = 100;
 		}
-		int ratioInt = (int)(ratioFloat * 100f);
 		ratioText.text = ratioInt + "%";
 		
 		// Rows past the recorded best entries, and negative values, show as zero.

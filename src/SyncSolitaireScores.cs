@@ -7,6 +7,8 @@ public class SyncSolitaireScores : Button2DResponse
 	protected float checkInternetTimer;
 	public float checkInternetTime = 3;
 
+	public SubmitResponseMessage responseMessage;
+
 	protected bool submitted;
 
 	void Start ()
@@ -60,6 +62,7 @@ public class SyncSolitaireScores : Button2DResponse
 		}
 
 		OnSubmit ();
+		responseMessage.ShowPopup ();
 	}
 
 	protected void OnSubmit ()

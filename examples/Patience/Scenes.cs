@@ -145,7 +145,12 @@ namespace Patience
 
 			Button("delete save button", -4.5f, -4.3f).gameObject.AddComponent<BR_SolitaireDeleteSave>()
 				.activateOnClick = Act(Hidden("deleting text", "Deleting..."), 1);
-			Button("sync scores button", 0f, -4.3f).gameObject.AddComponent<SyncSolitaireScores>();
+			SubmitResponseMessage message = Obj("submit message", 0, -3.3f).AddComponent<SubmitResponseMessage>();
+			message.popupAnimation = message.gameObject.AddComponent<Animator>();
+			message.messageRenderer = message.gameObject.AddComponent<SpriteRenderer>();
+			message.successSprite = Host.CreateSprite("scores sent");
+			message.failSprite = Host.CreateSprite("scores not sent");
+			Button("sync scores button", 0f, -4.3f).gameObject.AddComponent<SyncSolitaireScores>().responseMessage = message;
 			SceneButton(Button("back button", 4.5f, -4.3f).gameObject, "game", Hidden("loading text", "Loading..."));
 		}
 

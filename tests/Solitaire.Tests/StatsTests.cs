@@ -195,24 +195,18 @@ namespace Solitaire.Tests
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
-		public void S5_SubmitMessageRestartsThePopupWithSuccessOrFailure(bool online)
+		public void S5_SyncRestartsTheSubmitMessageWithSuccessOrFailure(bool online)
 		{
 			DataLink.internetActive = online;
-			DataLink.Initialize(null);
-			GameObject popup = new GameObject("scores popup");
-			Animator animator = popup.AddComponent<Animator>();
-			popup.SetActive(false);
-			SubmitResponseMessage message = new GameObject("submit message").AddComponent<SubmitResponseMessage>();
-			message.popupAnimation = animator;
-			message.messageRenderer = popup.AddComponent<SpriteRenderer>();
-			message.successSprite = Host.CreateSprite("success");
-			message.failSprite = Host.CreateSprite("failure");
+			PlayThenQuit(() => SolitaireStats.stats.SavePlaythrough(true, 80f, 100));
+			SubmitResponseMessage message = Find<SubmitResponseMessage>("submit message");
+			message.gameObject.SetActive(false);
 
-			message.ShowPopup();
-			message.ShowPopup();
+			Click("sync scores button");
+			Click("sync scores button");
 
-			Assert.True(popup.activeSelf);
-			Assert.Equal(("ScoresPopup", 2), (animator.playedState, animator.playCount));
+			Assert.True(message.gameObject.activeSelf);
+			Assert.Equal(("ScoresPopup", 2), (message.popupAnimation.playedState, message.popupAnimation.playCount));
 			Assert.Same(online ? message.successSprite : message.failSprite, message.messageRenderer.sprite);
 		}
 
@@ -278,6 +272,7 @@ namespace Solitaire.Tests
 		[InlineData(0, 0, "0%")]
 		[InlineData(4, 0, "100%")]
 		[InlineData(2, 1, "66%")]
+		[InlineData(53, 47, "53%")]
 		public void ScreenRatioAndZeroRows(int wins, int losses, string ratio)
 		{
 			PlayerPrefs.SetInt("all_wins", wins);
