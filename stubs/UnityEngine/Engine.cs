@@ -222,6 +222,11 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.owner = go;
 			go.components.Add(c);
+			// A particle system comes with its renderer, as in the engine.
+			if (c is ParticleSystem)
+			{
+				AddComponent(go, typeof(Renderer));
+			}
 			if (c is MonoBehaviour mb && holding == 0 && go.activeInHierarchy && !IsPrefab(go))
 			{
 				Awake(mb);

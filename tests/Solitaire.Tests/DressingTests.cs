@@ -48,8 +48,7 @@ namespace Solitaire.Tests
 				title.smokeParticles = title.gameObject.AddComponent<ParticleSystem>();
 				title.explodeAudio = title.gameObject.AddComponent<AudioSource>();
 				title.minPitch = title.maxPitch = 0.8f;
-				smoke = Add<Renderer>("smoke");
-				smoke.gameObject.AddComponent<ParticleSystem>();
+				smoke = Add<ParticleSystem>("smoke").GetComponent<Renderer>();
 				smoke.gameObject.AddComponent<ReorderParticleSystem>().copyRenderer = title.cardRenderer;
 				SpriteChanger changer = title.gameObject.AddComponent<SpriteChanger>();
 				changer.target = title.cardRenderer;
