@@ -265,13 +265,12 @@ namespace Solitaire.Tests
 		}
 
 		/// <summary>
-		/// The win ratio is a truncated percent (no games 0%, no losses 100%); rows without a best
-		/// show zero.
+		/// The win ratio (no games 0%, no losses 100%, an exact percent kept whole; S1 checks the
+		/// truncation); rows without a best show zero.
 		/// </summary>
 		[Theory]
 		[InlineData(0, 0, "0%")]
 		[InlineData(4, 0, "100%")]
-		[InlineData(2, 1, "66%")]
 		[InlineData(53, 47, "53%")]
 		public void ScreenRatioAndZeroRows(int wins, int losses, string ratio)
 		{
