@@ -404,6 +404,7 @@ namespace CardGame
             if(doubleClickTimer > 0 && cardInputID == inputID)
             {
                 CardBaseGame.baseCardGame.DoubleClick(this);
+                doubleClickTimer = 0;
             }
             else
             {
@@ -590,7 +591,10 @@ namespace CardGame
         public void DestroyCard()
         {
             // Deactivating, not destroying, returns the card to CardManager's pool for GetNewCard
-            // to reuse. It stays in its spot's cardStack.
+            // to reuse. It leaves its spot's cardStack first.
+            if(currentSpot != null)
+                currentSpot.RemoveCardFromStack(this);
+            currentSpot = null;
             gameObject.SetActive(false);
         }
     }

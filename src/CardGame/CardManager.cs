@@ -133,10 +133,12 @@ namespace CardGame
                         actionDelay = 0;
                         if(queueCallback != null)
                         {
-                            // The callback runs once, when the queue empties, and is then cleared,
-                            // so each batch has to set it again.
-                            queueCallback();
+                            // The callback runs once, when the queue empties, and is cleared
+                            // before it runs, so each batch has to set it again, and a callback
+                            // may set the next batch's.
+                            BaseDelegate callback = queueCallback;
                             queueCallback = null;
+                            callback();
                         }
                         break;
                     }

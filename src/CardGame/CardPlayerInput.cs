@@ -169,7 +169,8 @@ namespace CardGame
             case PlatformType.PC:
                 return Input.GetMouseButtonUp(0);
             case PlatformType.Mobile:
-                return Input.touches[i].phase == TouchPhase.Ended;
+                // A touch the system cancels lets go as a release does.
+                return Input.touches[i].phase == TouchPhase.Ended || Input.touches[i].phase == TouchPhase.Canceled;
             }
 
             return false;

@@ -141,7 +141,7 @@ namespace Solitaire.Tests
 			{
 				Host.SetTouches(new Touch(3, s, Vector2.zero, phase));
 				Host.Step();
-				Host.SetTouches(phase == TouchPhase.Ended ? new Touch[0] : new[] { new Touch(3, s, Vector2.zero, TouchPhase.Stationary) });
+				Host.SetTouches(phase >= TouchPhase.Ended ? new Touch[0] : new[] { new Touch(3, s, Vector2.zero, TouchPhase.Stationary) });
 				return;
 			}
 			Host.SetMouse(s.x, s.y);
@@ -209,6 +209,12 @@ namespace Solitaire.Tests
 			Assert.False(taken[2].gameObject.activeSelf);
 			Assert.Same(taken[2], rig.manager.GetNewCard());
 			Assert.Equal(5, rig.manager.currentPoolSize);
+
+			// A card destroyed in a spot leaves it, and can come back to it.
+			taken[0].MoveCardToSpot(rig.spots[0], true, false, false);
+			taken[0].DestroyCard();
+			Assert.Empty(rig.spots[0].cardStack);
+			Assert.True(rig.manager.GetNewCard().MoveCardToSpot(rig.spots[0], true, false, false));
 		}
 
 		[Fact]
@@ -220,7 +226,13 @@ namespace Solitaire.Tests
 			CardManager.AddActionToQueue(new CA_Move(card, rig.spots[1], 0.2f, false));
 			CardManager.AddActionToQueue(new CA_Flip(new CAT_SpotIndex(rig.spots[1], 0), CardFlip.down, 0.3f, false));
 			CardManager.AddActionToQueue(new CA_Complete(card, 0.1f));
-			CardManager.SetQueueCallback(() => calls++);
+			// The callback queues the next batch and sets that batch's callback.
+			CardManager.SetQueueCallback(() =>
+			{
+				calls++;
+				CardManager.AddActionToQueue(new CA_Flip(card, CardFlip.toggle, 0.1f, false));
+				CardManager.SetQueueCallback(() => calls += 10);
+			});
 
 			Host.Run(0.15f);
 			Assert.True(rig.manager.isExecutingActions);
@@ -235,12 +247,15 @@ namespace Solitaire.Tests
 			Host.Run(0.1f);
 			Assert.Equal(new[] { "double 0" }, log);
 			Assert.Equal(1, calls);
+			Host.Run(0.2f);
+			Assert.True(card.facingUp);
+			Assert.Equal(11, calls);
 			Assert.False(rig.manager.isExecutingActions);
 
 			CardManager.AddActionToQueue(new CA_Flip(card, CardFlip.toggle, 0.1f, false));
 			Host.Run(0.2f);
-			Assert.True(card.facingUp);
-			Assert.Equal(1, calls);
+			Assert.False(card.facingUp);
+			Assert.Equal(11, calls);
 		}
 
 		[Theory]
@@ -277,6 +292,12 @@ namespace Solitaire.Tests
 			Near(At(rig.spots[1], -0.3f), card.transform.position);
 			Assert.Equal(0, card.cardRenderer.sortingLayerID);
 			Assert.Equal(1, rig.game.moves);
+
+			// A touch the system cancels lets the cards go as a release does.
+			Pointer(At(card), TouchPhase.Began);
+			Host.Run(0.3f);
+			Pointer(At(card), platform == RuntimePlatform.Android ? TouchPhase.Canceled : TouchPhase.Ended);
+			Assert.False(card.beingDragged);
 		}
 
 		[Theory]
