@@ -245,6 +245,9 @@ public class SolitaireStats : MonoBehaviour
 	/// </summary>
 	public void SavePlaythrough (bool won, float time, int moves)
 	{
+		// A span that ended while the game ran is cleared before this game counts.
+		CheckClearTimedStats ();
+
 		if (won)
 		{
 			time_All.wins ++;
@@ -336,9 +339,12 @@ public class SolitaireStats : MonoBehaviour
 	protected void SaveToPersistence ()
 	{
 		DateTime date = DateTime.Now;
-		PlayerPrefs.SetInt ("stat_prev_year", date.Year);
-		PlayerPrefs.SetInt ("stat_prev_month", date.Month);
-		PlayerPrefs.SetInt ("stat_prev_day", date.Day);
+		previousYear = date.Year;
+		previousMonth = date.Month;
+		previousDay = date.Day;
+		PlayerPrefs.SetInt ("stat_prev_year", previousYear);
+		PlayerPrefs.SetInt ("stat_prev_month", previousMonth);
+		PlayerPrefs.SetInt ("stat_prev_day", previousDay);
 
 		SaveStatsToPersistence ("all", time_All);
 		SaveStatsToPersistence ("year", time_Year);

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Buttons2D;
 using DataLinks;
 using UnityEngine;
@@ -144,6 +145,11 @@ namespace Solitaire.Tests
 			Assert.Equal(year ? cleared : kept, span(s.time_Year));
 			Assert.Equal(month ? cleared : kept, span(s.time_Month));
 			Assert.Equal(day ? cleared : kept, span(s.time_Day));
+
+			// A game saved after midnight, in a run started the day before, counts on a cleared day.
+			typeof(SolitaireStats).GetField("previousDay", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(s, DateTime.Now.Day - 1);
+			s.SavePlaythrough(false, 30f, 10);
+			Assert.Equal((0, 1, 0f, 0), span(s.time_Day));
 		}
 
 		[Fact]
