@@ -304,19 +304,20 @@ namespace GameStuff
 
 		protected virtual void SaveCurrentPlaythrough()
 		{
-			// Run values are stored only for an active, kept run. The active flag is always
-			// written, so an ended run saves Pa as 0 while its old values stay stored.
+			// Run values are stored only for an active, kept run. The best values and the active
+			// flag are always written, so an ended run saves its bests and Pa as 0 while its old
+			// run values stay stored.
 			if(keepPlaythroughActive && _playthroughActive)
 			{
 				PlayerPrefs.SetInt(persistanceKey + "Li", levelIndex);
 				
 				PlayerPrefs.SetInt(persistanceKey + "Sc", score);
 				
-				PlayerPrefs.SetInt(persistanceKey + "Hi", highIndex);
-				PlayerPrefs.SetInt(persistanceKey + "Hs", highScore);
-				
 				PlayerPrefs.SetFloat(persistanceKey + "Gt", totalGameTime);
 			}
+			
+			PlayerPrefs.SetInt(persistanceKey + "Hi", highIndex);
+			PlayerPrefs.SetInt(persistanceKey + "Hs", highScore);
 			
 			PlayerPrefs.SetInt(persistanceKey + "Pa", (_playthroughActive) ? 1 : 0);
 			

@@ -78,8 +78,9 @@ namespace GameStuff
 				   currentLevelIndicator.position = pos;
 
 				SpriteRenderer ren = go.GetComponent<SpriteRenderer>();
-				float width = ren.sprite.rect.width;
-				float height = ren.sprite.rect.height;
+				// Without a SpriteRenderer the size comes from segmentSpriteSize alone.
+				float width = (ren != null) ? ren.sprite.rect.width : segmentSpriteSize.x;
+				float height = (ren != null) ? ren.sprite.rect.height : segmentSpriteSize.y;
 
 				// A non-zero segmentSpriteSize replaces the sprite's rect size. Scale then
 				// stretches each segment to spacing by segmentHeight: width 100 with spacing 2

@@ -495,7 +495,7 @@ namespace Solitaire.Tests
 			Restart();
 			Scenes(meta => ScoreRun<GameMode_ScoreRun>(meta));
 			Play();
-			Assert.Equal(new[] { "01", "0", "2" }, new[] { Shown("level"), Shown("score"), Shown("best level") });
+			Assert.Equal(new[] { "01", "0", "2", "65" }, new[] { Shown("level"), Shown("score"), Shown("best level"), Shown("high") });
 		}
 
 		[Theory]
