@@ -26,6 +26,7 @@ namespace Activators {
 			// Snaps to the first point on start; an empty list just completes.
 			InstantMove (0);
 
+			ActivatorStart ();
 		}
 
 		protected override void OnActivate(int activationIndex){

@@ -32,6 +32,7 @@ namespace Activators {
 				}
 			}
 
+			ActivatorStart ();
 		}
 
 		protected override void OnActivate(int activationIndex){

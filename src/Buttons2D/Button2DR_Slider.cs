@@ -65,14 +65,14 @@ namespace Buttons2D{
 					break;
 				}
 				desiredHandlePerc = PointToLinePercentage(pointA.position, pointB.position, mousePos);
-				
-				// With moveHandleSpeed 0 the handle snaps to the pointer; with a positive speed it
-				// eases toward it below, even when not dragging.
-				if(moveHandleSpeed == 0.0f)
-				{
-					handlePerc = desiredHandlePerc;
-					sliderHandle.position = pointA.position + sliderAxis * handlePerc;
-				}
+			}
+			
+			// With moveHandleSpeed 0 the handle snaps to the desired point; with a positive speed it
+			// eases toward it below. Both follow a scroll field that moves it when not dragging.
+			if(moveHandleSpeed == 0.0f)
+			{
+				handlePerc = desiredHandlePerc;
+				sliderHandle.position = pointA.position + sliderAxis * handlePerc;
 			}
 			
 			if(moveHandleSpeed > 0.0f)

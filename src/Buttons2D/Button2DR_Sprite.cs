@@ -71,10 +71,14 @@ namespace Buttons2D{
 		public void RefreshVisuals()
 		{
 			// May run before this response's own Awake, such as from another response's Awake, so
-			// the button is looked up here if needed.
+			// the button and the sprites are looked up here if needed.
 			if(button == null)
 			{
 				button = gameObject.GetComponent<Button2D>();
+			}
+			if(useSprites == null)
+			{
+				useSprites = defaultSprites;
 			}
 			
 			// All overlay renderers are hidden first, then only the active state's overlay is

@@ -206,7 +206,8 @@ namespace Solitaire.Tests
 		public void ButtonSpriteShowsLockedOverClickedOverHoverOverBase(bool hover, bool press, bool locked, string shown)
 		{
 			Button2DR_Sprite sprite = null;
-			LoadUI(() => sprite = SpriteButton("button", 0, 0, "base", "hover", "clicked", "locked"));
+			// Refreshed before its own Awake, as another response's Awake may do.
+			LoadUI(() => (sprite = SpriteButton("button", 0, 0, "base", "hover", "clicked", "locked")).RefreshVisuals());
 			Point(hover ? 0 : 3, 0, press);
 			sprite.responseButton.locked = locked;
 			Assert.Equal(shown, sprite.baseRenderer.sprite.name);
