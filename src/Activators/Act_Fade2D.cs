@@ -48,6 +48,9 @@ namespace Activators {
 				Color c = sprtRenderer.color;
 				c.a = opacityOptions[fadeIndex];
 				sprtRenderer.color = c;
+				// A renderer switched off by a fade to full transparency comes back on once visible.
+				if(c.a > 0f)
+					sprtRenderer.enabled = true;
 			}
 			
 			Complete ();

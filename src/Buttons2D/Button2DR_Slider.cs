@@ -51,6 +51,9 @@ namespace Buttons2D{
 		protected void SliderUpdate()
 		{
 			Vector3 sliderAxis = pointB.position - pointA.position;
+			// A press the button dropped, as on hover off, ends the slide without a release.
+			if(sliding && !button.clicked)
+				sliding = false;
 			if(sliding)
 			{
 				Vector3 mousePos = Vector3.zero;
@@ -96,13 +99,12 @@ namespace Buttons2D{
 		    // isP is the foot of the perpendicular from P onto the line.
 		    Vector3 isP = P - (AP - AB * (ap_ab/ab2));
 			
-		    // Beyond A the foot lies farther than |AB| from B, so it clamps to A; the mirror case
-		    // clamps to B. A zero-length AB divides by zero.
-		    if ((isP - B).sqrMagnitude > ab2) {
+		    // A foot before A clamps to A; one past B clamps to B. A zero-length AB divides by zero.
+		    if (ap_ab < 0) {
 		        isP = A;
 		    }
 		    else
-		    if ((isP - A).sqrMagnitude > ab2) {
+		    if (ap_ab > ab2) {
 		        isP = B;
 		    }
 			

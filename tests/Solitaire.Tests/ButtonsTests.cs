@@ -294,6 +294,18 @@ namespace Solitaire.Tests
 			Assert.Equal((1f, 2.25f), (slider.sliderHandle.position.x, list.position.y));
 			Click(2.4f, -0.2f);
 			Assert.Equal((2f, 3f), (slider.sliderHandle.position.x, list.position.y));
+			// A drag that leaves the line ends there; without stopOnHoverOff it goes on, and far past
+			// the end the handle stops at the end.
+			Point(1, 0, true);
+			Point(1, 1);
+			Point(1, 1, false);
+			Point(-1, 0);
+			Assert.Equal(1f, slider.sliderHandle.position.x);
+			slider.responseButton.stopOnHoverOff = false;
+			Point(1, 0, true);
+			Point(7, 0);
+			Assert.Equal(2f, slider.sliderHandle.position.x);
+			Point(7, 0, false);
 			Click(3, -2);
 			Point(-3, 2);
 			Assert.Equal((true, "off"), (Button2DManager.manager.lockInput, mute.baseRenderer.sprite.name));
@@ -453,12 +465,16 @@ namespace Solitaire.Tests
 				move.activateOnMovingDone = new Activation();
 			});
 			Host.Step(0.02f);
+			// Faded out first, which switches the renderer off.
+			fade.Activate(0);
+			Host.Step(0.02f);
 			int done = 0;
 			fade.Activate(index, a => done++);
 			move.Activate(index, a => done++);
 			Assert.Equal(doneAtOnce ? 2 : 0, done);
 			Host.Step(0.02f);
 			Assert.Equal(alpha, fade.GetComponent<SpriteRenderer>().color.a, 3);
+			Assert.Equal(alpha > 0, fade.GetComponent<SpriteRenderer>().enabled);
 			Assert.Equal(x, move.transform.position.x, 3);
 		}
 	}
