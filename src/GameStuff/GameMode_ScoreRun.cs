@@ -285,16 +285,16 @@ namespace GameStuff
 		#region save/load playthrough
 		protected virtual void LoadCurrentPlaythrough()
 		{
-			// The "Li" key marks that a run was saved; without it, every field keeps its current
-			// value.
+			// The best values are read whenever stored. The "Li" key marks that a run was saved;
+			// without it, every run field keeps its current value.
+			highIndex = PlayerPrefs.GetInt(persistanceKey + "Hi", highIndex);
+			highScore = PlayerPrefs.GetInt(persistanceKey + "Hs", highScore);
+			
 			if(PlayerPrefs.HasKey(persistanceKey + "Li"))
 			{
 				levelIndex = PlayerPrefs.GetInt(persistanceKey + "Li", 0);
 				
 				score = PlayerPrefs.GetInt(persistanceKey + "Sc", 0);
-				
-				highIndex = PlayerPrefs.GetInt(persistanceKey + "Hi", 0);
-				highScore = PlayerPrefs.GetInt(persistanceKey + "Hs", 0);
 				
 				totalGameTime = PlayerPrefs.GetFloat(persistanceKey + "Gt", 0);
 				

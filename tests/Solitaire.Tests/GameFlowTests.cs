@@ -568,6 +568,12 @@ namespace Solitaire.Tests
 			Round.QuitGame();
 			Assert.Equal(keep, run.playthroughActive);
 			Assert.Equal(keep ? 0 : 50, run.GetLastPlayScore());
+
+			// The ended run's high score comes back in the next session.
+			Restart();
+			Scenes(meta => ScoreRun<GameMode_ScoreRun>(meta).keepPlaythroughActive = keep);
+			Play();
+			Assert.Equal(keep ? 0 : 50, ((GameMode_ScoreRun)Meta.currentGameMode).GetHighScore());
 		}
 
 		[Theory]
