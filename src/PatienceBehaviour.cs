@@ -574,11 +574,13 @@ public class PatienceBehaviour : MonoBehaviour
 	/// <summary>
 	/// Each pile gives at most one card per pass, with 0.2 seconds after each move. A new pass
 	/// starts while any pass moved a card and the game is not won. The draw pile's top card is face
-	/// down, so it is never taken.
+	/// down, so it is never taken. After each wait the pass waits on while the game is paused, and
+	/// ends once a new game was dealt.
 	/// </summary>
 	public IEnumerator CheckForFoundationMoves()
 	{
 		bool recurse = false;
+		Game game = Game;
 		
 		// Stupid simple way of checking which card can be put into it's foundation
 		foreach (DeckBehavior deck in freeCells)
@@ -587,6 +589,10 @@ public class PatienceBehaviour : MonoBehaviour
 			{
 				
 				yield return new WaitForSeconds(0.2f);
+				while (gamePaused)
+					yield return null;
+				if (Game != game)
+					yield break;
 				recurse = true;
 			}
 		}
@@ -596,6 +602,10 @@ public class PatienceBehaviour : MonoBehaviour
 			if (CheckDeck(deck.Deck))
 			{
 				yield return new WaitForSeconds(0.2f);
+				while (gamePaused)
+					yield return null;
+				if (Game != game)
+					yield break;
 				recurse = true;
 			}
 		}

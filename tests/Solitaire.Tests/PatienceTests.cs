@@ -266,6 +266,11 @@ namespace Solitaire.Tests
 			Assert.Equal(49, home());
 			Session.Frames(13);
 			Assert.Equal(50, home());
+			// Paused, the auto-fill waits; pressed again, it goes on.
+			Click(At("pause button"));
+			Session.Frames(60);
+			Assert.Equal(50, home());
+			Click(At("pause button"));
 			Session.Frames(60);
 			Assert.Equal(52, home());
 			Assert.True(game.hasWon);
@@ -339,6 +344,18 @@ namespace Solitaire.Tests
 			Assert.NotEqual(before, Layout());
 			Assert.Equal(0, Steps);
 			Assert.Equal(24, Draw.Cards.Count);
+
+			// An auto-fill still running at a restart ends with its deal.
+			NearlyWon(4);
+			Vector2 p = At("auto fill button");
+			Session.Click(p.x, p.y);
+			p = At("restart button");
+			Session.Click(p.x, p.y);
+			Card ace = Find(CardSuit.Hearts, 1);
+			Place(ace, game.playCells[6]);
+			Session.Frames(60);
+			Assert.Same(game.playCells[6].Deck, ace.Deck);
+			Assert.Equal(0, Steps);
 		}
 
 		[Fact]
