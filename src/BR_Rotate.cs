@@ -12,11 +12,11 @@ public class BR_Rotate : Buttons2D.Button2DResponse {
 	
 	public float delayTime;
 	protected float delay;
-	protected bool omg;
+	protected bool spinning;
 	
 	void Update() {
 		if(button.hoverOver) {
-			omg = true;
+			spinning = true;
 			// Hover refreshes the linger timer every frame, so the countdown starts only once the
 			// pointer leaves.
 			delay = delayTime;
@@ -24,11 +24,11 @@ public class BR_Rotate : Buttons2D.Button2DResponse {
 		else if(delay > 0f) {
 			delay -= Time.deltaTime;
 			if(delay <= 0f) {
-				omg = false;
+				spinning = false;
 			}
 		}
 		
-		if(omg) {
+		if(spinning) {
 			if(speed < targetSpeed) {
 				speed = Mathf.MoveTowards(speed, targetSpeed,
 				acceleration * Time.deltaTime);

@@ -4,22 +4,22 @@ public class MobileESCGame : MonoBehaviour {
 	public Activators.Activation act;
 	public string sceneLoad;
 	
-	protected bool NOPE;
+	protected bool exiting;
 	
 	/// <summary>
 	/// Back key saves the playthrough as unfinished, runs the exit activation and loads sceneLoad;
-	/// NOPE ensures this happens once.
+	/// exiting ensures this happens once.
 	/// </summary>
 	void Update() {
-		if(GameUtility.GetPlatform() == PlatformType.Mobile && NOPE == false &&
+		if(GameUtility.GetPlatform() == PlatformType.Mobile && exiting == false &&
 		Input.GetKeyDown(KeyCode.Escape)) {
 			PatienceBehaviour.Instance.SavePlaythrough(false);
 			act.Activate(OnActDone);
-			NOPE = true;
+			exiting = true;
 		}
 	}
 	
-	protected void OnActDone(Activators.Activator actParam) {
+	protected void OnActDone(Activators.Activator activator) {
 		Application.LoadLevel(sceneLoad);
 	}
 }

@@ -10,12 +10,12 @@ public class TitleScreenHax : MonoBehaviour
 	public float stayTime;
 	public Activators.Activation onTimer;
 
-	protected bool YES;
+	protected bool isMobile;
 
 	void Start ()
 	{
-		YES = (GameUtility.GetPlatform () == PlatformType.Mobile);
-		if (YES)
+		isMobile = (GameUtility.GetPlatform () == PlatformType.Mobile);
+		if (isMobile)
 		{
 			disableButton.SetActive (false);
 		}
@@ -23,7 +23,7 @@ public class TitleScreenHax : MonoBehaviour
 
 	void Update ()
 	{
-		if (YES && stayTime > 0)
+		if (isMobile && stayTime > 0)
 		{
 			stayTime -= Time.deltaTime;
 			// Runs once: stayTime ends at or below zero, which fails the outer check.
