@@ -324,19 +324,19 @@ public class PatienceBehaviour : MonoBehaviour
 		{
 			CardBehavior cb = GameBehavior.Instance.GetCardBehavior(c);
 			
-			bool toDealerDeck = false;
+			bool toGoalDeck = false;
 			
 			// If moving card to a goal deck, play alternate sound
-			foreach (DeckBehavior dealerDeck in goalCells)
+			foreach (DeckBehavior goalDeck in goalCells)
 			{
-				if (dealerDeck.Deck == move.TargetDeck)
+				if (goalDeck.Deck == move.TargetDeck)
 				{
-					toDealerDeck = true;				
+					toGoalDeck = true;				
 					placeAceSound.Play();
 				}
 			}
 			
-			if (!toDealerDeck)
+			if (!toGoalDeck)
 			{
 				placeCardSound.Play();
 			}

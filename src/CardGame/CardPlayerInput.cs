@@ -322,7 +322,7 @@ namespace CardGame
                 }
 
                 //Find closest spot.
-                float dist = float.MaxValue; //Used "distSqr" to compare.
+                float distSqr = float.MaxValue;
                 CardSpot closestSpot = null;
                 Vector3 pos3d = pos;
                 for(int i=0; i < possibleSpots.Count; ++i)
@@ -330,9 +330,9 @@ namespace CardGame
                     // The nearest candidate by spot origin wins, not by the card hit. The squared
                     // distance is enough for comparing.
                     float d = (possibleSpots[i].transform.position - pos3d).sqrMagnitude;
-                    if(d < dist)
+                    if(d < distSqr)
                     {
-                        dist = d;
+                        distSqr = d;
                         closestSpot = possibleSpots[i];
                     }
                 }

@@ -177,23 +177,23 @@ namespace CardGame
                     totalRotAdd += stackingRotationalOffset;
                 }
             }
-            // absX holds the y extent and absY the x extent, in that order, each checked against
-            // the matching maxHeight axis. A zero limit turns that axis check off.
-            float absX = Mathf.Abs(total.y);
-            float absY = Mathf.Abs(total.x);
-            if((maxHeight.y != 0 && absX > maxHeight.y) || (maxHeight.x != 0 && absY > maxHeight.x))
+            // Each extent is checked against the matching maxHeight axis. A zero limit turns that
+            // axis check off.
+            float extentY = Mathf.Abs(total.y);
+            float extentX = Mathf.Abs(total.x);
+            if((maxHeight.y != 0 && extentY > maxHeight.y) || (maxHeight.x != 0 && extentX > maxHeight.x))
             {
                 float multY = 1f;
                 float multX = 1f;
-                if(maxHeight.y != 0 && absX > maxHeight.y)
+                if(maxHeight.y != 0 && extentY > maxHeight.y)
                 {
                     // Scales every offset evenly. For example, a 6-unit drop with maxHeight.y 3
                     // gives multY 0.5, halving each card's gap.
-                    multY = maxHeight.y / absX;
+                    multY = maxHeight.y / extentY;
                 }
-                if(maxHeight.x != 0 && absY > maxHeight.x)
+                if(maxHeight.x != 0 && extentX > maxHeight.x)
                 {
-                    multX = maxHeight.x / absY;
+                    multX = maxHeight.x / extentX;
                 }
                 for(int i = 0; i < cardStack.Count; ++i)
                     cardStack[i].MultiplyStackOffset(multY, multX);
