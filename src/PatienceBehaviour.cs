@@ -178,14 +178,14 @@ public class PatienceBehaviour : MonoBehaviour
 			GameBehavior.Instance.DeckBehaviors.Add(deck);
 		}
 		
-		Cards.Data.Deck dealer = new Deck(1, this.Game);
+		Deck dealer = new Deck(1, this.Game);
 		this.Dealer.Deck = dealer;
 		GameBehavior.Instance.DeckBehaviors.Add(this.Dealer);
 		
 		// Setup the cards
-		System.Random _random = new System.Random(seed);
+		System.Random random = new System.Random(seed);
 		// Seeded, so the same seed deals the same game.
-		dealer.Shuffle(3, _random);
+		dealer.Shuffle(3, random);
 		dealer.EnableAllCards(true);
 
 		this.Dealer.CardSpacerX = 0;

@@ -35,7 +35,7 @@ public class SolitaireStatScreen : MonoBehaviour {
 		
 		for(int i = 0; i < menuModeButtons.Count; i++) {
 			// The active tab's button is locked so it can't be pressed again.
-			menuModeButtons[i].locked = (i == mode) ? true : false;
+			menuModeButtons[i].locked = (i == mode);
 		}
 		
 		SolitaireStats stats = SolitaireStats.stats;

@@ -161,7 +161,7 @@ namespace Buttons2D
 			{
 				if(checkCameras[i] != null)
 				{
-					mousePos.Add((Vector2)checkCameras[i].ScreenToWorldPoint(Input.mousePosition));
+					mousePos.Add(checkCameras[i].ScreenToWorldPoint(Input.mousePosition));
 				}
 			}
 			
@@ -229,7 +229,7 @@ namespace Buttons2D
 				{
 					if(checkCameras[i] != null)
 					{
-						mousePos.Add((Vector2)checkCameras[i].ScreenToWorldPoint(touch.position));
+						mousePos.Add(checkCameras[i].ScreenToWorldPoint(touch.position));
 					}
 				}
 				

@@ -452,8 +452,7 @@ namespace CardGame
                 // an empty list, and PickUpCards then ignores it.
                 if(pickUpTimer <= 0)
                 {
-                    List<CardInstance> a = currentSpot.TryPickUpCard(this);
-                    CardBaseGame.playerInput.PickUpCards(cardInputID, a);
+                    CardBaseGame.playerInput.PickUpCards(cardInputID, currentSpot.TryPickUpCard(this));
                 }
             }
             if(doubleClickTimer > 0)

@@ -246,13 +246,12 @@ namespace CardGame
             // stored as given, not copied.
             if(!inputDraggingCards.ContainsKey(inputID) && pickedUp.Count > 0)
             {
-                List<CardInstance> draggingCards = pickedUp;
-                for(int i = 0; i < draggingCards.Count; ++i)
+                for(int i = 0; i < pickedUp.Count; ++i)
                 {
-                    draggingCards[i].StartDragging(i);
+                    pickedUp[i].StartDragging(i);
                 }
-                if(draggingCards.Count > 0)
-                    inputDraggingCards.Add(inputID, draggingCards);
+                if(pickedUp.Count > 0)
+                    inputDraggingCards.Add(inputID, pickedUp);
             }
         }
 
