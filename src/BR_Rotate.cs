@@ -30,8 +30,7 @@ public class BR_Rotate : Buttons2D.Button2DResponse {
 		
 		if(spinning) {
 			if(speed < targetSpeed) {
-				speed = Mathf.MoveTowards(speed, targetSpeed,
-				acceleration * Time.deltaTime);
+				speed = Mathf.MoveTowards(speed, targetSpeed, acceleration * Time.deltaTime);
 			}
 		}
 		else {

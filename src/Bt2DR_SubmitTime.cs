@@ -42,8 +42,7 @@ public class Bt2DR_SubmitTime : Buttons2D.Button2DResponse {
 	/// Submits the elapsed game time once; a successful submit locks the button for good.
 	/// </summary>
 	protected void OnAuthenticateReady() {
-		if(leaderboard.SubmitScore(CardGame.
-		CardBaseGame.baseCardGame.gameTime, OnSubmit)) {
+		if(leaderboard.SubmitScore(CardGame.CardBaseGame.baseCardGame.gameTime, OnSubmit)) {
 			button.locked = true;
 			submitted = true;
 		}

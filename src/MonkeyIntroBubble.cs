@@ -30,9 +30,7 @@ public class MonkeyIntroBubble : MonoBehaviour {
 			// scaleStrength.
 			float offset = (Mathf.Sin(scaleTime) + 0.5f) * scaleStrength;
 			
-			myTransform.localScale = new
-				Vector3(originalScale.x + offset,originalScale.y+offset,
-				originalScale.z);
+			myTransform.localScale = new Vector3(originalScale.x + offset, originalScale.y + offset, originalScale.z);
 		}
 	}
 	
