@@ -83,9 +83,9 @@ namespace CardGame
                     return cardPool[i];
                 }           
             }
-            CardInstance temp = AddInstanceToPool();
-            temp.gameObject.SetActive(true);
-            return temp;
+            CardInstance newCard = AddInstanceToPool();
+            newCard.gameObject.SetActive(true);
+            return newCard;
         }
 
         public CardInstance GetCardInPool(int index)
