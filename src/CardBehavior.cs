@@ -99,8 +99,8 @@ public class CardBehavior : MonoBehaviour
 				// Set the sorting layer for all dragged cards to high
 				for (int i = this.Card.Deck.Cards.IndexOf(this.card) + 1; i < this.Card.Deck.Cards.Count; i++)
 				{
-					Cards.Data.Card card = this.Card.Deck.Cards[i];
-					CardBehavior cb = GameBehavior.Instance.GetCardBehavior(card);
+					Cards.Data.Card cardAbove = this.Card.Deck.Cards[i];
+					CardBehavior cb = GameBehavior.Instance.GetCardBehavior(cardAbove);
 					cb.GetComponent<Renderer>().sortingOrder = 1000 + i;
 				}
 			}
